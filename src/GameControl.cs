@@ -362,7 +362,10 @@ public class GameControl : MonoBehaviour {
 				soundPlayed=true;
 			}
 			
-			stopTime=true;
+			// Only the clock running out stops time; a dead player's AI keeps running to play Dead.
+			if(playTimer<=0){
+				stopTime=true;
+			}
 			letterTimer+=Time.deltaTime*7.5f;
 			
 			for(i=0;i<gameOverLetters.Length;i++){
