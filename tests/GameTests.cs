@@ -90,8 +90,8 @@ public class GameTests {
 		Transform player=Tagged("Player")[0].transform;
 		Assert.True(Vector3.Distance(player.position,new Vector3(3,0,-3))<1.2f);
 		Assert.InRange(player.eulerAngles.y,130,140);
-		Run("touch -3 3","wait 4");
-		Assert.True(Vector3.Distance(player.position,new Vector3(-3,0,3))<1.2f);
+		Run("touch 3 3","wait 4");
+		Assert.True(Vector3.Distance(player.position,new Vector3(3,0,3))<1.2f);
 	}
 	
 	[Fact]
