@@ -144,8 +144,7 @@ public class Program {
 			Console.WriteLine("button scale "+Number(scale.x)+" "+Number(scale.y));
 			return;
 		}
-		Console.WriteLine("stage "+control.stageLetters[5].GetComponent<TextMesh>().text+control.stageLetters[6].GetComponent<TextMesh>().text
-			+"  time "+control.timeTextA.text+control.timeTextB.text+"  lives "+Array.FindAll(control.livesFull,life => life.activeSelf).Length
+		Console.WriteLine("stage "+Stage()+"  time "+control.timeTextA.text+control.timeTextB.text+"  lives "+Array.FindAll(control.livesFull,life => life.activeSelf).Length
 			+Shown(control.stageLetters,"STAGE")+Shown(control.wellDoneLetters,"WELL DONE")+Shown(control.gameOverLetters,"GAME OVER"));
 		foreach(GameObject o in GameObject.FindGameObjectsWithTag("Player")){
 			Console.WriteLine("player at "+Place(o)+" "+o.GetComponent<Animation>().playing);
@@ -159,6 +158,13 @@ public class Program {
 		if(GameControl.playerLives<=0){
 			Console.WriteLine("stars alpha "+Number(Engine.scene.Find(o => o.name=="DazedStar").renderer.material.color.w));
 		}
+	}
+	
+	/// <summary>
+	/// The stage's two digits, as stage letters 5 and 6 show them.
+	/// </summary>
+	public static string Stage () {
+		return control.stageLetters[5].GetComponent<TextMesh>().text+control.stageLetters[6].GetComponent<TextMesh>().text;
 	}
 	
 	static string Shown (GameObject[] letters, string word) {

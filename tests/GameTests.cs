@@ -24,7 +24,6 @@ public class GameTests {
 	}
 	
 	static GameObject[] Tagged (string tag) { return GameObject.FindGameObjectsWithTag(tag); }
-	static string Stage () { return Program.control.stageLetters[5].GetComponent<TextMesh>().text+Program.control.stageLetters[6].GetComponent<TextMesh>().text; }
 	static bool Shown (GameObject[] letters) { return Array.Exists(letters,letter => letter.activeSelf); }
 	
 	void Click (Vector3 point) {
@@ -42,8 +41,8 @@ public class GameTests {
 	/// Presses A until the stage is over, then runs the next stage's intro and spawning.
 	/// </summary>
 	void NextStage () {
-		string stage=Stage();
-		for(int tries=0;tries<100 && Stage()==stage;tries++){
+		string stage=Program.Stage();
+		for(int tries=0;tries<100 && Program.Stage()==stage;tries++){
 			Run("key a","wait 0.1");
 		}
 		Run("wait 5");
@@ -75,7 +74,7 @@ public class GameTests {
 	public void IntroShowsStageThenSpawnsAnEggAwayFromTheStart () {
 		Run("click 0 0","wait 1.5");
 		Assert.True(Shown(Program.control.stageLetters));
-		Assert.Equal("01",Stage());
+		Assert.Equal("01",Program.Stage());
 		Assert.Empty(Tagged("Egg"));
 		Run("wait 2.5");
 		Assert.False(Shown(Program.control.stageLetters));
@@ -115,7 +114,7 @@ public class GameTests {
 		Assert.True(Shown(Program.control.wellDoneLetters));
 		Assert.Matches("sound burstSound[01]",output.ToString());
 		Run("wait 8");
-		Assert.Equal("02",Stage());
+		Assert.Equal("02",Program.Stage());
 		Assert.Equal(2,Tagged("Egg").Length);
 	}
 	
@@ -130,7 +129,7 @@ public class GameTests {
 		for(int stage=11;stage<100;stage++){
 			NextStage();
 		}
-		Assert.Equal("01",Stage());
+		Assert.Equal("01",Program.Stage());
 	}
 	
 	[Fact]
