@@ -24,6 +24,8 @@ public class Ads : MonoBehaviour {
 		// timerf starts at 1, so this first matches at second 60 rather than at launch.
 		if((timer%60)==0 && inters.IsLoaded()){
 			inters.Show();
+			// A shown ad is used up: request a new one and start the minute over.
+			Start();
 		}
 	}
 }

@@ -171,6 +171,12 @@ public class GameTests {
 		Assert.DoesNotContain("ad shown",output.ToString());
 		Run("wait 1");
 		Assert.Contains("ad shown",output.ToString());
+		// Played on through stages, the next minute brings one more ad, and only one.
+		NextStage();
+		Run("wait 45");
+		NextStage();
+		Run("wait 5");
+		Assert.Equal(3,output.ToString().Split("ad shown").Length);
 	}
 	
 	[Fact]
